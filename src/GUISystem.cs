@@ -1,18 +1,5 @@
 using UnityEngine;
 
-public struct GUIInput{
-	public GUIPlayerInput[] players;
-	public GUIPlayerInput any;
-}
-public struct GUIPlayerInput{
-	public bool confirm;
-
-
-
-
-	public bool _confirmBeingPressed;
-}
-
 /// <summary>
 /// GUI system handles GUI input and has references to specific GUI states.  These are spawned as prefabs.
 /// </summary>
