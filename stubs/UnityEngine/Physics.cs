@@ -102,13 +102,103 @@ namespace UnityEngine
 			return colliders;
 		}
 
+		/// <summary>
+		/// Moves each rigidbody that is not kinematic by its velocity and pushes its solid collider
+		/// out of the solid colliders it overlaps, then sends the trigger messages.
+		/// </summary>
 		internal static void Step()
 		{
+			List<Collider> colliders = Colliders();
+			foreach (GameObject obj in World.objects) {
+				Rigidbody body = obj.GetComponent<Rigidbody>();
+				if ((object)body == null || body.isKinematic || !obj.activeInHierarchy) {
+					continue;
+				}
+				body.transform.position += body.velocity * Time.deltaTime;
+				Collider collider = obj.GetComponent<Collider>();
+				if (!colliders.Contains(collider) || collider.isTrigger) {
+					continue;
+				}
+				foreach (Collider other in colliders) {
+					if (ReferenceEquals(other, collider) || other.isTrigger || ignoredPairs.Exists(pair => IsPair(pair, collider, other))) {
+						continue;
+					}
+					Bounds a = collider.bounds;
+					Bounds b = other.bounds;
+					float overlapX = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);
+					float overlapY = Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y);
+					if (overlapX <= 0f || overlapY <= 0f) {
+						continue;
+					}
+					Vector3 velocity = body.velocity;
+					if (overlapX < overlapY) {
+						body.transform.position += new Vector3(a.center.x < b.center.x ? -overlapX : overlapX, 0f, 0f);
+						velocity.x = 0f;
+					} else {
+						body.transform.position += new Vector3(0f, a.center.y < b.center.y ? -overlapY : overlapY, 0f);
+						velocity.y = 0f;
+					}
+					body.velocity = velocity;
+				}
+			}
+			SendTriggerMessages(Colliders());
+		}
+
+		private static Dictionary<Tuple<Collider, Collider>, bool> touching = new Dictionary<Tuple<Collider, Collider>, bool>();
+
+		/// <summary>
+		/// For each pair of which at least one is a trigger and at least one belongs to a rigidbody
+		/// (not the same one): OnTriggerEnter once, OnTriggerStay each step, OnTriggerExit when they
+		/// part, to both objects. Touching is not overlapping.
+		/// </summary>
+		private static void SendTriggerMessages(List<Collider> colliders)
+		{
+			Dictionary<Tuple<Collider, Collider>, bool> now = new Dictionary<Tuple<Collider, Collider>, bool>();
+			for (int i = 0; i < colliders.Count; i++) {
+				for (int j = i + 1; j < colliders.Count; j++) {
+					Collider a = colliders[i];
+					Collider b = colliders[j];
+					Rigidbody bodyA = BodyOf(a.transform);
+					Rigidbody bodyB = BodyOf(b.transform);
+					if ((!a.isTrigger && !b.isTrigger) || ReferenceEquals(bodyA, bodyB) || !Overlap(a.bounds, b.bounds)) {
+						continue;
+					}
+					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
+					now[pair] = true;
+					string message = touching.ContainsKey(pair) ? "OnTriggerStay" : "OnTriggerEnter";
+					World.SendToObject(a.gameObject, message, b);
+					World.SendToObject(b.gameObject, message, a);
+				}
+			}
+			foreach (Tuple<Collider, Collider> pair in touching.Keys) {
+				if (!now.ContainsKey(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed) {
+					World.SendToObject(pair.Item1.gameObject, "OnTriggerExit", pair.Item2);
+					World.SendToObject(pair.Item2.gameObject, "OnTriggerExit", pair.Item1);
+				}
+			}
+			touching = now;
+		}
+
+		private static Rigidbody BodyOf(Transform transform)
+		{
+			for (; (object)transform != null; transform = transform.parent) {
+				Rigidbody body = transform.GetComponent<Rigidbody>();
+				if ((object)body != null) {
+					return body;
+				}
+			}
+			return null;
+		}
+
+		private static bool Overlap(Bounds a, Bounds b)
+		{
+			return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
 		}
 
 		internal static void Clear()
 		{
 			ignoredPairs.Clear();
+			touching.Clear();
 		}
 	}
 }
