@@ -15,18 +15,30 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A box: the transform's position and absolute lossy scale.
+	/// A box: the transform's position and absolute lossy scale (a unit box scaled).
 	/// </summary>
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		internal Vector3 unscaledSize = Vector3.one;
 
 		public Bounds bounds {
 			get {
 				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x * unscaledSize.x), Mathf.Abs(scale.y * unscaledSize.y), Mathf.Abs(scale.z * unscaledSize.z)));
 			}
+		}
+	}
+
+	/// <summary>
+	/// A collider whose box is size times the transform's scale.
+	/// </summary>
+	public class BoxCollider : Collider
+	{
+		public Vector3 size {
+			get { return unscaledSize; }
+			set { unscaledSize = value; }
 		}
 	}
 
