@@ -225,7 +225,8 @@ public class GameHud : BaseGuiScreen
         ShowObject(team1Score, false);
         ShowObject(team2Score, false);
 
-        if (hudState == HudState.WaitingForTeaming ||
+        if (hudState == HudState.WaitingForJoining ||
+            hudState == HudState.WaitingForTeaming ||
             hudState == HudState.Outside ||
             hudState == HudState.During ||
             hudState == HudState.Countdown)
