@@ -97,7 +97,7 @@ public class MainCameraControl : MonoBehaviour
             // frame covers 8% of the distance.
             if (isCameraMoving || distance >= 1.5)
             {
-                nonShakenPosition = Vector3.MoveTowards(transform.position, goalPositioning.position, distance * 0.08F);
+                nonShakenPosition = Vector3.MoveTowards(nonShakenPosition, goalPositioning.position, distance * 0.08F);
                 isCameraMoving = (distance > 0.01F);
             }
             else {
