@@ -141,7 +141,8 @@ public static class Scene
 
 		Box(Piece("Ground", "Ground", parent, new Vector3(0f, -1f, 0f), new Vector3(60f, 2f, 1f)), false);
 		Box(Piece("Platform", "PlatformNormal", parent, new Vector3(-12f, 4f, 0f), new Vector3(4f, 0.5f, 1f)), false);
-		Box(Piece("Wall", "PlatformNormal", parent, new Vector3(-18f, 4f, 0f), new Vector3(1f, 8f, 1f)), false);
+		// The wall hangs from 2 to 10 above the ground: players walk under it and wall jump in the air.
+		Box(Piece("Wall", "PlatformNormal", parent, new Vector3(-19f, 6f, 0f), new Vector3(1f, 8f, 1f)), false);
 
 		// The trigger under the one-way platform reaches from its top to 2.5 below it.
 		GameObject oneWay = Piece("One Way Platform", "PlatformOneWay", parent, new Vector3(0f, 4f, 0f), new Vector3(6f, 0.5f, 1f));
@@ -155,14 +156,15 @@ public static class Scene
 		TeamAreaPiece("Team Area 1", "TeamArea1", parent, -8f);
 		TeamAreaPiece("Team Area 2", "TeamArea2", parent, 6f);
 
-		GameObject leftEdge = Piece("Left Edge", "Untagged", parent, new Vector3(-26f, 10f, 0f), new Vector3(8f, 20f, 1f));
+		// The edge zones blow at ground level, from 8 inside each end of the ground to 4 past it.
+		GameObject leftEdge = Piece("Left Edge", "Untagged", parent, new Vector3(-28f, -3f, 0f), new Vector3(12f, 14f, 1f));
 		Box(leftEdge, true);
 		leftEdge.AddComponent<EdgeOfMapTriggerListener>();
-		GameObject rightEdge = Piece("Right Edge", "Untagged", parent, new Vector3(26f, 10f, 0f), new Vector3(8f, 20f, 1f));
+		GameObject rightEdge = Piece("Right Edge", "Untagged", parent, new Vector3(28f, -3f, 0f), new Vector3(12f, 14f, 1f));
 		Box(rightEdge, true);
 		rightEdge.AddComponent<EdgeOfMapTriggerListener>();
 
-		GameObject worthZone = Piece("Goal Worth", "Untagged", parent, new Vector3(-12f, 5.5f, 0f), new Vector3(4f, 2.5f, 1f));
+		GameObject worthZone = Piece("Goal Worth", "Untagged", parent, new Vector3(-13f, 1.5f, 0f), new Vector3(3f, 3f, 1f));
 		Box(worthZone, true);
 		GoalWorth goalWorth = worthZone.AddComponent<GoalWorth>();
 		goalWorth.hasWorth = true;
