@@ -10,10 +10,7 @@ namespace UnityEngine
 		/// The transform's position and absolute lossy scale (a unit box scaled).
 		/// </summary>
 		public Bounds bounds {
-			get {
-				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
-			}
+			get { return Bounds.OfBox(transform, Vector3.one); }
 		}
 	}
 

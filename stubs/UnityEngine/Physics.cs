@@ -24,10 +24,7 @@ namespace UnityEngine
 		internal Vector3 unscaledSize = Vector3.one;
 
 		public Bounds bounds {
-			get {
-				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x * unscaledSize.x), Mathf.Abs(scale.y * unscaledSize.y), Mathf.Abs(scale.z * unscaledSize.z)));
-			}
+			get { return Bounds.OfBox(transform, unscaledSize); }
 		}
 	}
 

@@ -194,6 +194,15 @@ namespace UnityEngine
 
 		public Vector3 min { get { return center - size * 0.5f; } }
 		public Vector3 max { get { return center + size * 0.5f; } }
+
+		/// <summary>
+		/// A box of the given size scaled by the transform's absolute lossy scale, at its position.
+		/// </summary>
+		internal static Bounds OfBox(Transform transform, Vector3 size)
+		{
+			Vector3 scale = transform.lossyScale;
+			return new Bounds(transform.position, new Vector3(Math.Abs(scale.x * size.x), Math.Abs(scale.y * size.y), Math.Abs(scale.z * size.z)));
+		}
 	}
 
 	public static class Mathf
