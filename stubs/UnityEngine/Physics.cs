@@ -150,7 +150,7 @@ namespace UnityEngine
 					body.velocity = velocity;
 				}
 			}
-			SendTriggerMessages(Colliders());
+			SendTriggerMessages(colliders);
 		}
 
 		private static Dictionary<Tuple<Collider, Collider>, bool> touching = new Dictionary<Tuple<Collider, Collider>, bool>();
