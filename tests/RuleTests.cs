@@ -225,10 +225,15 @@ public class RuleTests
 		Assert.True(gem.transform.parent.rigidbody.velocity.x < 0f);
 		Assert.True(gem.transform.parent.rigidbody.velocity.y > 0f);
 
+		// The gem flies over the attacker, who runs back under it once the dash ends.
+		Match.Set("P1_Horizontal", -1f);
 		int touched = -1;
 		int taken = -1;
 		for (int frame = 1; frame < 100 && taken < 0; frame++) {
 			Match.Frames(1);
+			if (blue.transform.position.x < 14f) {
+				Match.Set("P1_Horizontal", 0f);
+			}
 			Bounds a = blue.collider.bounds;
 			Bounds b = gem.collider.bounds;
 			if (touched < 0 && a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y) {

@@ -139,13 +139,16 @@ namespace UnityEngine
 					if (overlapX <= 0f || overlapY <= 0f) {
 						continue;
 					}
+					// The push stops only the motion into the other box.
 					Vector3 velocity = body.velocity;
 					if (overlapX < overlapY) {
-						body.transform.position += new Vector3(a.center.x < b.center.x ? -overlapX : overlapX, 0f, 0f);
-						velocity.x = 0f;
+						float push = a.center.x < b.center.x ? -overlapX : overlapX;
+						body.transform.position += new Vector3(push, 0f, 0f);
+						velocity.x = velocity.x * push < 0f ? 0f : velocity.x;
 					} else {
-						body.transform.position += new Vector3(0f, a.center.y < b.center.y ? -overlapY : overlapY, 0f);
-						velocity.y = 0f;
+						float push = a.center.y < b.center.y ? -overlapY : overlapY;
+						body.transform.position += new Vector3(0f, push, 0f);
+						velocity.y = velocity.y * push < 0f ? 0f : velocity.y;
 					}
 					body.velocity = velocity;
 				}
