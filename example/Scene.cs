@@ -132,14 +132,14 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Ground from x -30 to 30 with its top at y 0; players spawn between x -3 and 3.
+	/// Ground from x -52 to 52 with its top at y 0; players spawn between x -3 and 3.
 	/// </summary>
 	static Transform MakeLevelPrefab()
 	{
 		GameObject level = Make("Level", "Level", null, Vector3.zero, Vector3.one);
 		Transform parent = level.transform;
 
-		Box(Piece("Ground", "Ground", parent, new Vector3(0f, -1f, 0f), new Vector3(60f, 2f, 1f)), false);
+		Box(Piece("Ground", "Ground", parent, new Vector3(0f, -1f, 0f), new Vector3(104f, 2f, 1f)), false);
 		Box(Piece("Platform", "PlatformNormal", parent, new Vector3(-12f, 4f, 0f), new Vector3(4f, 0.5f, 1f)), false);
 		// The wall hangs from 2 to 10 above the ground: players walk under it and wall jump in the air.
 		Box(Piece("Wall", "PlatformNormal", parent, new Vector3(-19f, 6f, 0f), new Vector3(1f, 8f, 1f)), false);
@@ -156,11 +156,12 @@ public static class Scene
 		TeamAreaPiece("Team Area 1", "TeamArea1", parent, -8f);
 		TeamAreaPiece("Team Area 2", "TeamArea2", parent, 6f);
 
-		// The edge zones blow at ground level, from 8 inside each end of the ground to 4 past it.
-		GameObject leftEdge = Piece("Left Edge", "Untagged", parent, new Vector3(-28f, -3f, 0f), new Vector3(12f, 14f, 1f));
+		// The edge zones reach from x 22 out to each end of the ground, and from 10 below it to 20 above:
+		// a player knocked in at full strength is still inside when its hit ends.
+		GameObject leftEdge = Piece("Left Edge", "Untagged", parent, new Vector3(-37f, 5f, 0f), new Vector3(30f, 30f, 1f));
 		Box(leftEdge, true);
 		leftEdge.AddComponent<EdgeOfMapTriggerListener>();
-		GameObject rightEdge = Piece("Right Edge", "Untagged", parent, new Vector3(28f, -3f, 0f), new Vector3(12f, 14f, 1f));
+		GameObject rightEdge = Piece("Right Edge", "Untagged", parent, new Vector3(37f, 5f, 0f), new Vector3(30f, 30f, 1f));
 		Box(rightEdge, true);
 		rightEdge.AddComponent<EdgeOfMapTriggerListener>();
 

@@ -243,17 +243,16 @@ public class JobTests
 		Assert.True(blue.transform.position.x > -23f);
 		Assert.False(blue.IsIncapacitated());
 
-		// Floats over the zone, then falls into it deep.
-		Match.Set("P1_Horizontal", 0f);
-		Match.Set("P1_Jump", 1f);
-		Match.Frames(60);
-		Match.Set("P1_Horizontal", -1f);
-		Match.Frames(40);
-		Match.Set("P1_Horizontal", 0f);
-		Match.Set("P1_Jump", 0f);
-		for (int i = 0; i < 100 && !blue.IsIncapacitated(); i++) {
+		// Red dashes blue deep into the zone: when the hit ends, blue is blown back into the level.
+		Match.WalkTo(1, -15f);
+		Match.WalkTo(2, -12f);
+		Match.Set("P2_Horizontal", -1f);
+		Match.Press("P2_Attack");
+		Match.Set("P2_Horizontal", 0f);
+		for (int i = 0; i < 100 && !blue.GetComponent<SpriteRenderer>().color.Equals(Color.black); i++) {
 			Match.Frames(1);
 		}
+		Assert.True(blue.transform.position.x < -27f);
 		Assert.True(blue.IsIncapacitated());
 		Assert.Equal(Color.black, blue.GetComponent<SpriteRenderer>().color);
 		Assert.True(blue.rigidbody.velocity.x > 30f);
@@ -261,6 +260,7 @@ public class JobTests
 		Assert.True(blue.IsIncapacitated());
 		Match.Frames(2);
 		Assert.False(blue.IsIncapacitated());
+		Assert.True(blue.transform.position.x > -22f);
 	}
 
 	[Fact]
