@@ -232,10 +232,9 @@ public static class Scene
 		attack.AddComponent<T>();
 		attack.AddComponent<AttackTriggerListener>();
 		Box(attack, true);
-		GameObject particles = Make(name + " Particles", "Untagged", attack.transform, Vector3.zero, Vector3.one);
-		particles.AddComponent<ParticleSystem>();
-		particles.AddComponent<Renderer>();
-		particles.SetActive(true);
+		Transform particles = MakeParticlesPrefab(name + " Particles");
+		particles.parent = attack.transform;
+		particles.gameObject.SetActive(true);
 		return attack.transform;
 	}
 

@@ -101,14 +101,7 @@ namespace UnityEngine
 
 		private static List<Collider> Colliders()
 		{
-			List<Collider> colliders = new List<Collider>();
-			foreach (GameObject obj in World.objects) {
-				Collider collider = obj.GetComponent<Collider>();
-				if ((object)collider != null && collider.enabled && obj.activeInHierarchy) {
-					colliders.Add(collider);
-				}
-			}
-			return colliders;
+			return new List<Collider>(Array.FindAll(Object.FindObjectsOfType<Collider>(), collider => collider.enabled));
 		}
 
 		/// <summary>
