@@ -17,6 +17,21 @@ public static class Scene
 		guiSystemObj.AddComponent<GUISystem>().gameHudPrefab = MakeHudPrefab();
 		guiSystemObj.SetActive(true);
 
+		// The cameras come before Kamisama, so in their first frame no match has started yet.
+		GameObject mainCameraObj = Make("Main Camera", "MainCamera", null, new Vector3(0f, 0f, -10f), Vector3.one);
+		mainCameraObj.AddComponent<Camera>().orthographicSize = 8f;
+		mainCameraObj.AddComponent<MainCameraControl>();
+		mainCameraObj.SetActive(true);
+
+		GameObject background = Make("Background", "Untagged", null, new Vector3(0f, 30f, 10f), new Vector3(120f, 80f, 1f));
+		background.AddComponent<SpriteRenderer>().sprite = Blank("Background");
+		background.SetActive(true);
+
+		GameObject backgroundCameraObj = Make("Background Camera", "BackgroundCamera", null, new Vector3(0f, 0f, -10f), Vector3.one);
+		backgroundCameraObj.AddComponent<Camera>().orthographicSize = 20f;
+		backgroundCameraObj.AddComponent<BackgroundCameraControl>().background = background.transform;
+		backgroundCameraObj.SetActive(true);
+
 		GameObject kamisamaObj = Make("Kamisama", "Kamisama", null, Vector3.zero, Vector3.one);
 		kamisamaObj.AddComponent<Kamisama>();
 		Spawner spawner = kamisamaObj.AddComponent<Spawner>();
@@ -51,20 +66,6 @@ public static class Scene
 
 		kamisamaObj.SetActive(true);
 
-		// The cameras come after Kamisama, so they follow the game state's changes in the same frame.
-		GameObject mainCameraObj = Make("Main Camera", "MainCamera", null, new Vector3(0f, 0f, -10f), Vector3.one);
-		mainCameraObj.AddComponent<Camera>().orthographicSize = 8f;
-		mainCameraObj.AddComponent<MainCameraControl>();
-		mainCameraObj.SetActive(true);
-
-		GameObject background = Make("Background", "Untagged", null, new Vector3(0f, 30f, 10f), new Vector3(120f, 80f, 1f));
-		background.AddComponent<SpriteRenderer>().sprite = Blank("Background");
-		background.SetActive(true);
-
-		GameObject backgroundCameraObj = Make("Background Camera", "BackgroundCamera", null, new Vector3(0f, 0f, -10f), Vector3.one);
-		backgroundCameraObj.AddComponent<Camera>().orthographicSize = 20f;
-		backgroundCameraObj.AddComponent<BackgroundCameraControl>().background = background.transform;
-		backgroundCameraObj.SetActive(true);
 	}
 
 	/// <summary>

@@ -47,6 +47,7 @@ public class MainCameraControl : MonoBehaviour
         // Starts stationary so nothing moves until a state is chosen; both flags start true so the
         // first follow frame always eases toward its target.
         BecomeStationary();
+        nonShakenPosition = transform.position;
 
         isCameraZooming = true;
         isCameraMoving = true;
@@ -92,7 +93,7 @@ public class MainCameraControl : MonoBehaviour
                 isCameraZooming = false;
             }
 
-            float distance = (goalPositioning.position - transform.position).magnitude;
+            float distance = (goalPositioning.position - nonShakenPosition).magnitude;
             // Same hysteresis for movement: it starts beyond 1.5 units and stops within 0.01; each
             // frame covers 8% of the distance.
             if (isCameraMoving || distance >= 1.5)

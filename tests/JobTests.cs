@@ -20,6 +20,7 @@ public class JobTests
 		Assert.Equal(5f, Camera.main.orthographicSize);
 		Assert.Equal(0f, Camera.main.transform.position.x, 3);
 		Assert.Equal(3f, Camera.main.transform.position.y, 3);
+		Assert.Equal(-10f, Camera.main.transform.position.z, 3);
 	}
 
 	[Fact]
