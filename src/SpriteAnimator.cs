@@ -69,8 +69,9 @@ public class SpriteAnimator : MonoBehaviour {
         if (isPlaying && currentAnimation != null) {
             timer += Time.deltaTime * speed;
             // Leftover time carries over, and one update can skip several frames: with delay 0.1
-            // and 0.25 seconds elapsed, two frames advance and 0.05 remains.
-            while (timer > currentAnimation.delay) {
+            // and 0.25 seconds elapsed, two frames advance and 0.05 remains. A delay of 0 (unset)
+            // holds the current sprite.
+            while (currentAnimation.delay > 0 && timer > currentAnimation.delay) {
                 currentAnimation.NextFrame();
                 timer -= currentAnimation.delay;
             }

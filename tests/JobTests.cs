@@ -1,3 +1,4 @@
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -139,6 +140,13 @@ public class JobTests
 		Assert.Contains("Falling", sprite.sprite.name);
 		Match.Frames(80);
 		Assert.Equal(0.5f, player.transform.position.y, 3);
+		Assert.Contains("Idle", sprite.sprite.name);
+
+		// An animation left at the default delay of 0 holds its sprite rather than freezing the game.
+		player.GetComponent<SpriteAnimator>().GetAnimation("Idle").delay = 0f;
+		Thread frames = new Thread(() => Match.Frames(2)) { IsBackground = true };
+		frames.Start();
+		Assert.True(frames.Join(5000));
 		Assert.Contains("Idle", sprite.sprite.name);
 	}
 
