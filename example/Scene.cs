@@ -65,7 +65,6 @@ public static class Scene
 		spawner.redPlayer4Animations = MakeAnimations("red4");
 
 		kamisamaObj.SetActive(true);
-
 	}
 
 	/// <summary>
