@@ -80,9 +80,9 @@ public class AirBurstAction : Action
 		//directional vector
 		Vector3 hitDirection = (playerHit.transform.position - gameObject.transform.position).normalized;
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirection * (45f + charge * 12f);
+		Vector3 hitHorizontal = hitDirection * (Constants.ATTACK_AIRBURST_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_AIRBURST_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		//angular vector (x all)
-		Vector3 hitAngular = Vector3.up * -5f;
+		Vector3 hitAngular = Vector3.up * Constants.ATTACK_AIRBURST_KNOCKUP_MULTIPLIER;
 		//combine vectors
 		Vector3 knockback = hitHorizontal + hitAngular;
 		playerHit.GetHit(knockback);
@@ -93,7 +93,7 @@ public class AirBurstAction : Action
 		// The parry pushes this attack's owner away from the parrying action. Its strength comes
 		// from the other action's charge: charge 0 gives 10, charge 1 gives 20.
 		Vector3 hitDirection = ((actionHit.transform.position - transform.position).normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 
 		owner.GetParried(parryingHorizontal);
 	}
@@ -165,8 +165,8 @@ public class AirDashAction : Action
 		if(currentFrame > 1)
 		{
 			knockbackEffectiveness -= 0.05f;
-			if(knockbackEffectiveness < 0.5f)
-				knockbackEffectiveness = 0.5f;
+			if(knockbackEffectiveness < Constants.ATTACK_AIRDASH_MINIMUM_EFFECTIVENESS)
+				knockbackEffectiveness = Constants.ATTACK_AIRDASH_MINIMUM_EFFECTIVENESS;
 		}
 		
 	}
@@ -180,9 +180,9 @@ public class AirDashAction : Action
 		//directional vector
 		Vector3 hitDirection = dashDirection.normalized;
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirection * (75f + charge * 10f) * knockbackEffectiveness;
+		Vector3 hitHorizontal = hitDirection * (Constants.ATTACK_AIRDASH_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_AIRDASH_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER) * knockbackEffectiveness;
 		//angular vector (x all)
-		Vector3 hitAngular = Vector3.up * 5f * knockbackEffectiveness;
+		Vector3 hitAngular = Vector3.up * Constants.ATTACK_AIRDASH_KNOCKUP_MULTIPLIER * knockbackEffectiveness;
 		//combine vectors
 		Vector3 knockback = hitHorizontal + hitAngular;
 
@@ -192,7 +192,7 @@ public class AirDashAction : Action
 	public override void ParryBehaviour(Action actionHit)
 	{
 		Vector3 hitDirection = (dashDirection.normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		owner.GetParried(parryingHorizontal);
 	}
 }
@@ -211,7 +211,7 @@ public class AirDashPlayerAction : PlayerAction
 		{
 			float charge = player.UseCharge();
 			player.dashing = true;
-			float speed = 25f * player.MovementAllowed();
+			float speed = Constants.ATTACK_AIRDASH_BASE_MOVEMENT_VELOCITY * player.MovementAllowed();
 			// With both limits at zero, RotateTowards returns the facing vector unchanged.
 			Vector3 direction = (Vector3.RotateTowards(player.FacingVector(), Vector3.up, 0f, 0f));
 			movement.MovePlayerFromDash(direction * speed);
@@ -292,9 +292,9 @@ public class BurstAction : Action
 		//directional vector
 		Vector3 hitDirection = (playerHit.transform.position - gameObject.transform.position);
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirection.normalized * (45f + charge * 12f);
+		Vector3 hitHorizontal = hitDirection.normalized * (Constants.ATTACK_BURST_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_BURST_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		//angular vector (x all)
-		Vector3 hitAngular = Vector3.up * 5f;
+		Vector3 hitAngular = Vector3.up * Constants.ATTACK_BURST_KNOCKUP_MULTIPLIER;
 		//combine vectors
 		Vector3 knockback = hitHorizontal + hitAngular;
 		playerHit.GetHit(knockback);
@@ -303,7 +303,7 @@ public class BurstAction : Action
 	public override void ParryBehaviour(Action actionHit)
 	{
 		Vector3 hitDirection = ((actionHit.transform.position - transform.position).normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		
 		owner.GetParried(parryingHorizontal);
 	}
@@ -367,8 +367,8 @@ public class DashAction : Action
 		if(currentFrame > 1)
 		{
 			knockbackEffectiveness -= 0.05f;
-			if(knockbackEffectiveness < 0.5f)
-				knockbackEffectiveness = 0.5f;
+			if(knockbackEffectiveness < Constants.ATTACK_DASH_MINIMUM_EFFECTIVENESS)
+				knockbackEffectiveness = Constants.ATTACK_DASH_MINIMUM_EFFECTIVENESS;
 		}
 		
 	}
@@ -378,9 +378,9 @@ public class DashAction : Action
 		//directional vector
 		Vector3 hitDirection = dashDirection.normalized;
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirection * (75f + charge * 10f) * knockbackEffectiveness;
+		Vector3 hitHorizontal = hitDirection * (Constants.ATTACK_DASH_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_DASH_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER) * knockbackEffectiveness;
 		//angular vector (x all)
-		Vector3 hitAngular = Vector3.up * 5f * knockbackEffectiveness;
+		Vector3 hitAngular = Vector3.up * Constants.ATTACK_DASH_KNOCKUP_MULTIPLIER * knockbackEffectiveness;
 		//combine vectors
 		Vector3 knockback = hitHorizontal + hitAngular;
 		playerHit.GetHit(knockback);
@@ -389,7 +389,7 @@ public class DashAction : Action
 	public override void ParryBehaviour(Action actionHit)
 	{
 		Vector3 hitDirection = (dashDirection.normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		owner.GetParried(parryingHorizontal);
 	}
 }
@@ -406,7 +406,7 @@ public class DashPlayerAction : PlayerAction
 		{
 			float charge = player.UseCharge();
 			player.dashing = true;
-			float speed = 25f * player.MovementAllowed();
+			float speed = Constants.ATTACK_DASH_BASE_MOVEMENT_VELOCITY * player.MovementAllowed();
 			Vector3 direction = player.FacingVector();
 			movement.MovePlayerFromDash(direction * speed);
 			animator.doingTackle = true;
@@ -666,8 +666,8 @@ public class SpikeAction : Action
 		if(currentFrame > 1)
 		{
 			knockbackEffectiveness -= 0.05f;
-			if(knockbackEffectiveness < 0.5f)
-				knockbackEffectiveness = 0.5f;
+			if(knockbackEffectiveness < Constants.ATTACK_SPIKE_MINIMUM_EFFECTIVENESS)
+				knockbackEffectiveness = Constants.ATTACK_SPIKE_MINIMUM_EFFECTIVENESS;
 		}
 		
 	}
@@ -681,7 +681,7 @@ public class SpikeAction : Action
 		//directional vector
 		Vector3 hitDirection = dashDirection.normalized;
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirection * (55f + charge * 10f) * knockbackEffectiveness;
+		Vector3 hitHorizontal = hitDirection * (Constants.ATTACK_SPIKE_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_SPIKE_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER) * knockbackEffectiveness;
 		//combine vectors
 		Vector3 knockback = hitHorizontal;
 		playerHit.GetHit(knockback);
@@ -690,7 +690,7 @@ public class SpikeAction : Action
 	public override void ParryBehaviour(Action actionHit)
 	{
 		Vector3 hitDirection = (dashDirection.normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		owner.GetParried(parryingHorizontal);
 	}
 }
@@ -707,7 +707,7 @@ public class SpikePlayerAction : PlayerAction
 		{
 			float charge = player.UseCharge();
 			player.dashing = true;
-			float speed = 30f * player.MovementAllowed();
+			float speed = Constants.ATTACK_SPIKE_BASE_MOVEMENT_VELOCITY * player.MovementAllowed();
 			Vector3 direction = Vector3.down;
 			// Angles 315 and 225 turn the spike 45° toward the side, e.g. (0.707, -0.707, 0). Any
 			// other angle goes straight down.
@@ -770,8 +770,8 @@ public class UppercutAction : Action
 		if(currentFrame > 1)
 		{
 			knockbackEffectiveness -= 0.05f;
-			if(knockbackEffectiveness < 0.5f)
-				knockbackEffectiveness = 0.5f;
+			if(knockbackEffectiveness < Constants.ATTACK_UPPERCUT_MINIMUM_EFFECTIVENESS)
+				knockbackEffectiveness = Constants.ATTACK_UPPERCUT_MINIMUM_EFFECTIVENESS;
 		}
 		
 	}
@@ -787,7 +787,7 @@ public class UppercutAction : Action
 		Vector3 hitDirectional = (Vector3.left * (directionDeterminant ? 1f : -1f));
 
 		//horizontal vector
-		Vector3 hitHorizontal = hitDirectional * (55f + charge * 10f) * knockbackEffectiveness;
+		Vector3 hitHorizontal = hitDirectional * (Constants.ATTACK_UPPERCUT_KNOCKBACK_BASE_MULTIPLIER + charge * Constants.ATTACK_UPPERCUT_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER) * knockbackEffectiveness;
 		//combine vectors
 		Vector3 knockback = hitHorizontal;
 		playerHit.GetHit(knockback);
@@ -799,7 +799,7 @@ public class UppercutAction : Action
 	public override void ParryBehaviour(Action actionHit)
 	{
 		Vector3 hitDirection = (dashDirection.normalized) * -1;
-		Vector3 parryingHorizontal = hitDirection * (10f + actionHit.charge * 10f);
+		Vector3 parryingHorizontal = hitDirection * (Constants.ATTACK_PARRY_KNOCKBACK_BASE_MULTIPLIER + actionHit.charge * Constants.ATTACK_PARRY_KNOCKBACK_CHARGE_ADDITIONAL_MULTIPLIER);
 		owner.GetParried(parryingHorizontal);
 	}
 }
@@ -817,7 +817,7 @@ public class UppercutPlayerAction : PlayerAction
 			
 			float charge = player.UseCharge();
 			player.dashing = true;
-			float speed = 30f * player.MovementAllowed();
+			float speed = Constants.ATTACK_UPPERCUT_BASE_MOVEMENT_VELOCITY * player.MovementAllowed();
 			Vector3 direction = Vector3.up;
 			if(player.facingAngle == 45)
 			{
