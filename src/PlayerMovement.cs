@@ -101,34 +101,34 @@ public class PlayerMovement : ObjectMovement {
 		if (CanMove ()) {
 			if (x < 0) {
 				if (velocityX > 0) {
-					float acceleration = 240.0f;
+					float acceleration = Constants.MOVEMENT_X_DECELERATION;
 					if (isInTheAir) {
-						acceleration = 160.0f;
+						acceleration = Constants.MOVEMENT_X_DECELERATION_IN_AIR;
 					}
 					velocityX += x * acceleration * Time.deltaTime * movementAllowed;
 					doSlowdown = false;
-				} else if (velocityX > (-12.0f * Mathf.Abs(x) * movementAllowed)) {
-					float accelerationCap = 120.0f;
+				} else if (velocityX > (-Constants.MOVEMENT_MAX_SPEED_X * Mathf.Abs(x) * movementAllowed)) {
+					float accelerationCap = Constants.MOVEMENT_X_ACCELERATION;
 					if (isInTheAir) {
-						accelerationCap = 80.0f;
+						accelerationCap = Constants.MOVEMENT_X_ACCELERATION_IN_AIR;
 					}
-					velocityX = Mathf.Max(velocityX + (x * accelerationCap * Time.deltaTime * movementAllowed), -12.0f);
+					velocityX = Mathf.Max(velocityX + (x * accelerationCap * Time.deltaTime * movementAllowed), -Constants.MOVEMENT_MAX_SPEED_X);
 					doSlowdown = false;
 				}
 			} else if (x > 0) {
 				if (velocityX < 0) {
-					float acceleration = 240.0f;
+					float acceleration = Constants.MOVEMENT_X_DECELERATION;
 					if (isInTheAir) {
-						acceleration = 160.0f;
+						acceleration = Constants.MOVEMENT_X_DECELERATION_IN_AIR;
 					}
 					velocityX += x * acceleration * Time.deltaTime * movementAllowed;
 					doSlowdown = false;
-				} else if (velocityX < (12.0f * Mathf.Abs (x) * movementAllowed)) {
-					float accelerationCap = 120.0f;
+				} else if (velocityX < (Constants.MOVEMENT_MAX_SPEED_X * Mathf.Abs (x) * movementAllowed)) {
+					float accelerationCap = Constants.MOVEMENT_X_ACCELERATION;
 					if (isInTheAir) {
-						accelerationCap = 80.0f;
+						accelerationCap = Constants.MOVEMENT_X_ACCELERATION_IN_AIR;
 					}
-					velocityX = Mathf.Min (velocityX + (x * accelerationCap * Time.deltaTime * movementAllowed), 12.0f);
+					velocityX = Mathf.Min (velocityX + (x * accelerationCap * Time.deltaTime * movementAllowed), Constants.MOVEMENT_MAX_SPEED_X);
 					doSlowdown = false;
 			    }
 			}
@@ -136,9 +136,9 @@ public class PlayerMovement : ObjectMovement {
 		
 		if (doSlowdown) {
 			// slow us down
-			float deceleration = 120.0f;
+			float deceleration = Constants.MOVEMENT_FRICTION;
 			if (isInTheAir) {
-				deceleration = 80.0f;
+				deceleration = Constants.MOVEMENT_FRICTION_IN_AIR;
 			}
 			velocityX += Mathf.Min(Mathf.Abs (velocityX), deceleration * Time.deltaTime) * (velocityX > 0 ? -1 : 1);
 		}
@@ -161,7 +161,7 @@ public class PlayerMovement : ObjectMovement {
 			}
 		}
 		
-		if (jumpState == JumpState.Jumping && velocityY <= 4.0f) {
+		if (jumpState == JumpState.Jumping && velocityY <= Constants.MOVEMENT_Y_FLOAT_VELOCITY) {
 			jumpState = JumpState.Floating;
 		}
 		
@@ -172,33 +172,33 @@ public class PlayerMovement : ObjectMovement {
 		// The wall-jump checks run before the normal jump. If more than one condition holds, the
 		// later one overwrites the earlier velocity.
 		if (startJump && CanWallJumpFromLeft()) {
-			velocityY = 20.0f * movementAllowed;
-			velocityX = 25.0f * movementAllowed;
+			velocityY = Constants.MOVEMENT_Y_START_JUMP_VELOCITY * movementAllowed;
+			velocityX = Constants.MOVEMENT_X_START_WALLJUMP_VELOCITY * movementAllowed;
 			jumpState = JumpState.Launching;
 			player.facing = Player.FacingState.FacingRight;
 		}
 		if (startJump && CanWallJumpFromRight()) {
-			velocityY = 20.0f * movementAllowed;
-			velocityX = -25.0f * movementAllowed;
+			velocityY = Constants.MOVEMENT_Y_START_JUMP_VELOCITY * movementAllowed;
+			velocityX = -Constants.MOVEMENT_X_START_WALLJUMP_VELOCITY * movementAllowed;
 			jumpState = JumpState.Launching;
 			player.facing = Player.FacingState.FacingLeft;
 		}
 		if (startJump && CanJump()) {
-			velocityY = 20.0f * movementAllowed;
+			velocityY = Constants.MOVEMENT_Y_START_JUMP_VELOCITY * movementAllowed;
 			jumpState = JumpState.Launching;
 		}
 		if (persistentJump && CanResumeFloat()) {
 			jumpState = JumpState.Floating;
 		}
 		if (stopJump && CanStopJump()) {
-			velocityY = 0.2f * movementAllowed;
+			velocityY = Constants.MOVEMENT_Y_END_JUMP_VELOCITY * movementAllowed;
 			jumpState = JumpState.Falling;
 		}
 
 		// Floating holds a steady upward speed of 4 and skips gravity. Jumping turns into Floating
 		// once vertical speed drops to 4 or below.
 		if (jumpState == JumpState.Floating) {
-			velocityY = 4.0f * movementAllowed;
+			velocityY = Constants.MOVEMENT_Y_FLOAT_VELOCITY * movementAllowed;
 		}
 		
 		bool willDisregardCollision = false;
@@ -208,13 +208,13 @@ public class PlayerMovement : ObjectMovement {
 			Collider platformHitBounce = PlatformCurrentlyOn();
 			Physics.IgnoreCollision(collider, platformHitBounce, true);
 			jumpState = JumpState.Falling;
-			velocityY = -15.0f;
+			velocityY = -Constants.MOVEMENT_JUMP_DOWN_VELOCITY;
 			willDisregardCollision = true;
 		}
 		
 		if (jumpState != JumpState.Floating && !player.dashing) {
 			// gravity
-			velocityY -= 30.0f * Time.deltaTime;
+			velocityY -= Constants.MOVEMENT_GRAVITY * Time.deltaTime;
 		}
 
 		bool fastFallDirectionValid =
@@ -224,8 +224,8 @@ public class PlayerMovement : ObjectMovement {
 		// the player is dropping through a platform.
 		if (CanFallFast()) {
 			if (fastFallDirectionValid && !willDisregardCollision) {
-				if (velocityY >= -22.0f) { // terminal velocity
-					velocityY = -22.0f;
+				if (velocityY >= -Constants.MOVEMENT_FAST_FALL_VELOCITY) {
+					velocityY = -Constants.MOVEMENT_FAST_FALL_VELOCITY;
 					jumpState = JumpState.FastFalling;			
 				}
 			}
@@ -233,16 +233,16 @@ public class PlayerMovement : ObjectMovement {
 
 		// A normal fall is slowed once it passes -18, and upward speed above 18 is trimmed, so
 		// jumps starting at 20 are softened.
-		if (jumpState == JumpState.Falling && velocityY < -18.0f) {
+		if (jumpState == JumpState.Falling && velocityY < -Constants.MOVEMENT_TERMINAL_VELOCITY) {
 			// moar floaty
 			if (isInTheAir) {
-				velocityY += 60.0f * Time.deltaTime;
+				velocityY += Constants.MOVEMENT_FRICTION_Y_IN_AIR * Time.deltaTime;
 			}
 		}
 		
-		if (velocityY > 18.0f) {
+		if (velocityY > Constants.MOVEMENT_TERMINAL_VELOCITY) {
 			// don't go too fast
-			velocityY -= 60.0f * Time.deltaTime;
+			velocityY -= Constants.MOVEMENT_FRICTION_Y_IN_AIR * Time.deltaTime;
 		}
 		
 		// No stick input gives a burst. Pure left or right gives a dash. Any upward angle gives an
@@ -351,7 +351,7 @@ public class PlayerMovement : ObjectMovement {
 	private bool IsOnOneWayPlatform() {
 		List<RaycastHit> hitArray = AirCheckDownRaycastHits();
 		foreach (RaycastHit hit in hitArray) {
-			if (hit.collider.gameObject.tag == "PlatformOneWay") {
+			if (hit.collider.gameObject.tag == Constants.TAG_PLATFORM_ONE_WAY) {
 				return true;
 			}
 		}
