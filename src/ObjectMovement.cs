@@ -75,12 +75,12 @@ public class ObjectMovement : MonoBehaviour {
 		
 		var raycastHits = new List<RaycastHit>();
 		foreach (var currentXPos in raycastPositions) {
-			var xPosition = (float)currentXPos;
+			var xPosition = currentXPos;
 			var rayStart = new Vector3(xPosition, yPosition, 0.0f);
 			
 			// Reaches half the body height below the center plus 0.25 of slack; a 2-unit-tall body
 			// probes 1.25 below its shifted center.
-			var distanceToCheckForHit = 0.25f +
+			var distanceToCheckForHit = Constants.MOVEMENT_HEIGHT_CAN_BE_ABOVE_GROUND_TO_JUMP +
 				collider.bounds.size.y * 0.5f;
 			Debug.DrawRay(rayStart, Vector3.down * distanceToCheckForHit);
 
@@ -104,11 +104,11 @@ public class ObjectMovement : MonoBehaviour {
 		
 		var raycastHits = new List<RaycastHit>();
 		foreach (var currentYPos in raycastPositions) {
-			var yPosition = (float)currentYPos;
+			var yPosition = currentYPos;
 			var rayStart = new Vector3(xPosition, yPosition, 0.0f);
 			
 			// Side rays reach half the width plus 0.5, twice the slack of the down rays.
-			var distanceToCheckForHit = 0.5f + collider.bounds.size.x * 0.5f;
+			var distanceToCheckForHit = Constants.MOVEMENT_WIDTH_CAN_BE_FROM_WALL_TO_JUMP + collider.bounds.size.x * 0.5f;
 			Debug.DrawRay(rayStart, Vector3.left * distanceToCheckForHit);
 			
 			var currentRaycastHits = Physics.RaycastAll(rayStart, Vector3.left, distanceToCheckForHit);
@@ -127,10 +127,10 @@ public class ObjectMovement : MonoBehaviour {
 		
 		var raycastHits = new List<RaycastHit>();
 		foreach (var currentYPos in raycastPositions) {
-			var yPosition = (float)currentYPos;
+			var yPosition = currentYPos;
 			var rayStart = new Vector3(xPosition, yPosition, 0.0f);
 			
-			var distanceToCheckForHit = 0.5f + collider.bounds.size.x * 0.5f;
+			var distanceToCheckForHit = Constants.MOVEMENT_WIDTH_CAN_BE_FROM_WALL_TO_JUMP + collider.bounds.size.x * 0.5f;
 			Debug.DrawRay(rayStart, Vector3.right * distanceToCheckForHit);
 			
 			var currentRaycastHits = Physics.RaycastAll(rayStart, Vector3.right, distanceToCheckForHit);
