@@ -47,7 +47,7 @@ public class EdgeOfMapTriggerListener : MonoBehaviour
             else
             {
                 Vector3 forceDirection = Vector3.RotateTowards(toBlowIn, Vector3.down, 0.3F, 0F);
-                Vector3 force = forceDirection * (50);
+                Vector3 force = forceDirection * Constants.WIND_FINAL_BLOWBACK;
                 player.GetBlown(force);
             }
         }
@@ -56,7 +56,7 @@ public class EdgeOfMapTriggerListener : MonoBehaviour
             // The goal is pushed inward and tilted upward by 0.7 radians, and this happens only
             // while it is unheld.
             Vector3 forceDirection = Vector3.RotateTowards(toBlowIn, Vector3.up, 0.7F, 0F);
-            Vector3 force = forceDirection * (50);
+            Vector3 force = forceDirection * Constants.WIND_FINAL_BLOWBACK;
             goal.GetBlown(force);
         }
     }

@@ -20,15 +20,15 @@ public class Goal : MonoBehaviour
         unownedStartTime = startTime;
         owner = null;
         canScore = true;
-        worth = 1;
+        worth = Constants.POINTS_INITIAL_GEM_WORTH;
         worthIsBlocked = false;
     }
 
     private void Update()
     {
         // Wobbles ±15 degrees continuously, held or not.
-        float diff = Mathf.Sin((Time.time - startTime) * 20);
-        transform.eulerAngles = Vector3.back * diff * 15;
+        float diff = Mathf.Sin((Time.time - startTime) * Constants.GEM_ROCK_SPEED);
+        transform.eulerAngles = Vector3.back * diff * Constants.GEM_ROCK_MAX_ANGLE;
 
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 
@@ -49,17 +49,17 @@ public class Goal : MonoBehaviour
             float timeSinceOwned = Time.time - scoreStartTime;
             if (timeSinceOwned <= TIME_STAGE_1) /* PRE RISE */
             {
-                transform.localScale = Vector3.one * 0.2F * 1;
+                transform.localScale = Vector3.one * Constants.GEM_OWNED_NORMAL_SCALE;
             }
             else if (timeSinceOwned <= TIME_STAGE_2) /* RISE */
             {
                 float percentageOfRise = (timeSinceOwned - TIME_STAGE_1) / TIME_RISE;
-                transform.localScale = Vector3.one * (0.2F + 0.8F * percentageOfRise);
+                transform.localScale = Vector3.one * (Constants.GEM_OWNED_NORMAL_SCALE + 0.8F * percentageOfRise);
             }
             else if (timeSinceOwned < TIME_STAGE_3) /* FALL */
             {
                 float percentageOfFall = (timeSinceOwned - TIME_STAGE_2) / (TIME_STAGE_3 - TIME_STAGE_2);
-                transform.localScale = Vector3.one * (1 - 0.8F * percentageOfFall);
+                transform.localScale = Vector3.one * (Constants.GEM_OWNED_PULSE_SCALE - 0.8F * percentageOfFall);
             }
             else if (timeSinceOwned >= TIME_STAGE_4) /* SCORE */
             {
@@ -78,11 +78,11 @@ public class Goal : MonoBehaviour
 
         if (owner == null)
         {
-            transform.localScale = Vector3.one * 1;
+            transform.localScale = Vector3.one * Constants.GEM_UNOWNED_SCALE;
             Color color = spriteRenderer.color;
             // For 0.8 seconds after a drop the goal shows half transparent, matching the window in
             // which it cannot be picked up.
-            if (Time.time - unownedStartTime <= 0.8F)
+            if (Time.time - unownedStartTime <= Constants.GEM_TIME_UNOWNABLE_AFTER_DROP)
             {
                 color.a = 0.5F;
                 spriteRenderer.color = color;
@@ -109,7 +109,7 @@ public class Goal : MonoBehaviour
         if (owner != null) { //can't take goal if already owned
             return;
         }
-        if (Time.time - unownedStartTime <= 0.8F) { //or if was dropped less than a second ago
+        if (Time.time - unownedStartTime <= Constants.GEM_TIME_UNOWNABLE_AFTER_DROP) { //or if was dropped less than a second ago
             return;
         }
 
@@ -117,7 +117,7 @@ public class Goal : MonoBehaviour
         owner = player;
         scoreStartTime = Time.time;
         owner.GetGoal(this);
-        owner.LimitMovement(0.9F);
+        owner.LimitMovement(Constants.MOVEMENT_ALLOWED_CARRYING_GEM);
         // While held, the goal follows its owner directly instead of through physics, so its
         // collider and physics are turned off.
         transform.parent.collider.enabled = false;
@@ -127,10 +127,10 @@ public class Goal : MonoBehaviour
     public void DroppedByPlayerBehaviour(Vector3 dropVelocity)
     {
         GetComponent<SpriteRenderer>().color = Color.white;
-        owner.UnlimitMovement(0.9F);
+        owner.UnlimitMovement(Constants.MOVEMENT_ALLOWED_CARRYING_GEM);
         owner = null;
         // A drop resets the escalating worth.
-        worth = 1;
+        worth = Constants.POINTS_INITIAL_GEM_WORTH;
         unownedStartTime = Time.time;
         transform.parent.collider.enabled = true;
         transform.parent.rigidbody.isKinematic = false;

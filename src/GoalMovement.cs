@@ -42,22 +42,22 @@ public class GoalMovement : ObjectMovement
             float newXVel = rigidbody.velocity.x;
             float newYVel = rigidbody.velocity.y;
 
-            float horizSlowing = 40F;
+            float horizSlowing = Constants.MOVEMENT_GOAL_FRICTION;
             if (isInTheAir)
             {
-                horizSlowing = 20F;
+                horizSlowing = Constants.MOVEMENT_GOAL_FRICTION_IN_AIR;
             }
             // Friction moves x toward zero without overshooting; for example 40 * 0.02 = 0.8 is
             // taken off per frame on the ground.
             newXVel = newXVel + Mathf.Min(Mathf.Abs(newXVel), horizSlowing*Time.deltaTime) * (newXVel > 0 ? -1 : 1);
-            newYVel -= 30F*Time.deltaTime;
+            newYVel -= Constants.MOVEMENT_GRAVITY*Time.deltaTime;
             // Below -18 while airborne the net acceleration becomes +30, which roughly caps fall
             // speed near -18.
-            if (newYVel < -18)
+            if (newYVel < -Constants.MOVEMENT_TERMINAL_VELOCITY)
             {
                 if (isInTheAir)
                 {
-                    newYVel = newYVel + 60F * Time.deltaTime;
+                    newYVel = newYVel + Constants.MOVEMENT_FRICTION_Y_IN_AIR * Time.deltaTime;
                 }
             }
 

@@ -315,7 +315,7 @@ public class Player : MonoBehaviour {
 		}
 		
 		if (doDrop) {
-			DropGoalOwned(Vector3.up * 15f);
+			DropGoalOwned(Vector3.up * Constants.GEM_DROP_SPEED);
 		}
 		if (startCharge && !isCharging && CanCharge()) {
 			StartCharging();
@@ -400,7 +400,7 @@ public class Player : MonoBehaviour {
 
 			// drop us some gold
 			Vector3 invert = new Vector3(-knockback.x, knockback.y, 0.0f);
-			Vector3 newDropVelocity = (invert.normalized + Vector3.up * 0.6f).normalized * 15f;
+			Vector3 newDropVelocity = (invert.normalized + Vector3.up * Constants.GEM_KNOCKUP_FACTOR).normalized * Constants.GEM_DROP_SPEED;
 			DropGoalOwned(newDropVelocity);
 		}
 	}

@@ -194,6 +194,6 @@ public class TeamState {
 		
 	public bool WinsMatch() {
 		// A team wins at 5 gems or more.
-		return gemScore >= 5;
+		return gemScore >= Constants.POINTS_TO_WIN_MATCH;
 	}
 }
