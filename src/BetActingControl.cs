@@ -24,7 +24,7 @@ public class BetActingControl : MonoBehaviour
         float timeSinceAwake = Time.time - awakeTime;
 
         // didAward ensures the award is given only once even though Update keeps running.
-        if (!didAward && timeSinceAwake > 1) {
+        if (!didAward && timeSinceAwake > Constants.BET_ACTING_TIME_TO_GET_POINTS) {
             didAward = true;
             owner.AwardSelfPointsForBet();
         }

@@ -14,11 +14,11 @@ public class RiseFromPlayerAndFadeControl : MonoBehaviour
     {
         awakeTime = Time.time;
         // Awake overwrites any value set in the inspector, so timeLimit is always 0.3 here.
-        timeLimit = 0.3F;
+        timeLimit = Constants.RISE_FROM_PLAYER_TIME_LIMIT_STANDARD;
     }
 
     public Vector3 defaultOffset() {
-        return new Vector3(0F, 0.9F, 0F);
+        return new Vector3(0F, Constants.RISE_FROM_PLAYER_OFFSET_Y_START, 0F);
     }
 
     void Update()
@@ -26,7 +26,7 @@ public class RiseFromPlayerAndFadeControl : MonoBehaviour
         float timeSinceAwake = Time.time - awakeTime;
         float percentageDone = timeSinceAwake / timeLimit;
 
-        float newYPos = 0.9F + (0.6F)*percentageDone;
+        float newYPos = Constants.RISE_FROM_PLAYER_OFFSET_Y_START + (0.6F)*percentageDone;
         Vector3 newOffset = new Vector3(0, newYPos, 0);
         GetComponent<ObjectLabel>().offset = newOffset;
 

@@ -66,7 +66,7 @@ public class Spawner : MonoBehaviour {
 		// Local offset from the player: slightly forward and below the center.
 		chargingPSTransform.localPosition = new Vector3(0.3f, -0.8f, 0.0f);
 		
-		chargingPSTransform.renderer.sortingLayerName = "Charging";
+		chargingPSTransform.renderer.sortingLayerName = Constants.SORTING_LAYER_CHARGING;
 		
 		return chargingPSTransform;
 	}
@@ -98,16 +98,16 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Bursts grow with charge: 8 at charge 0, 14 at charge 1.
-		burstTransform.localScale = playerScaleFix * (8.0f + charge*6.0f);
+		burstTransform.localScale = playerScaleFix * (Constants.ATTACK_BURST_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in burstTransform) {
 			// Only children with a particle system are tuned; other children keep their prefab
 			// settings.
 			if (burstTransformChild.particleSystem) {
 				// Speed 5 and size 0.3 at charge 0; at charge 1, 15 and 0.45.
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -129,13 +129,13 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Same sizing as the ground burst: 8 plus 6 per unit of charge.
-		burstTransform.localScale = playerScaleFix * (8.0f + charge*6.0f);
+		burstTransform.localScale = playerScaleFix * (Constants.ATTACK_AIRBURST_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in burstTransform) {
 			if (burstTransformChild.particleSystem) {
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -158,13 +158,13 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Dash effects start smaller than bursts: 3 at charge 0, 9 at charge 1.
-		dashTransform.localScale = playerScaleFix * (3.0f + charge*6.0f);
+		dashTransform.localScale = playerScaleFix * (Constants.ATTACK_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in dashTransform) {
 			if (burstTransformChild.particleSystem) {
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -187,13 +187,13 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Same scale rule as the ground dash.
-		dashTransform.localScale = playerScaleFix * (3.0f + charge*6.0f);
+		dashTransform.localScale = playerScaleFix * (Constants.ATTACK_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in dashTransform) {
 			if (burstTransformChild.particleSystem) {
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -216,13 +216,13 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Uppercut uses the dash sizing: 3 plus 6 per unit of charge.
-		uppercutTransform.localScale = playerScaleFix * (3.0f + charge*6.0f);
+		uppercutTransform.localScale = playerScaleFix * (Constants.ATTACK_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in uppercutTransform) {
 			if (burstTransformChild.particleSystem) {
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -245,13 +245,13 @@ public class Spawner : MonoBehaviour {
 		var playerScaleFix = new Vector3(1.0f / playerScale.x, 1.0f / playerScale.y, 1.0f);
 		
 		// Spike uses the dash sizing: 3 plus 6 per unit of charge.
-		spikeTransform.localScale = playerScaleFix * (3.0f + charge*6.0f);
+		spikeTransform.localScale = playerScaleFix * (Constants.ATTACK_BASE_RADIUS + charge*Constants.ATTACK_CHARGE_ADDITIONAL_RADIUS);
 		
 		foreach(Transform burstTransformChild in spikeTransform) {
 			if (burstTransformChild.particleSystem) {
-				burstTransformChild.particleSystem.startSpeed = 5.0f + charge*10.0f;
-				burstTransformChild.particleSystem.startSize = 0.3f + charge * 0.15f;
-				burstTransformChild.renderer.sortingLayerName = "Attacks";
+				burstTransformChild.particleSystem.startSpeed = Constants.ATTACK_CHARGE_PARTICLES_BASE_SPEED + charge*Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SPEED;
+				burstTransformChild.particleSystem.startSize = Constants.ATTACK_CHARGE_PARTICLES_BASE_SIZE + charge * Constants.ATTACK_CHARGE_PARTICLES_ADDITIONAL_SIZE;
+				burstTransformChild.renderer.sortingLayerName = Constants.SORTING_LAYER_ATTACKS;
 			}
 		}
 		
@@ -293,7 +293,7 @@ public class Spawner : MonoBehaviour {
 		
 		var fadeControl = labelTransform.gameObject.AddComponent < RiseFromPlayerAndFadeControl >();
 		// Team labels fade after 1 second; score labels keep the control's default time limit.
-		fadeControl.timeLimit = 1.0f;
+		fadeControl.timeLimit = Constants.RISE_FROM_PLAYER_TIME_LIMIT_TEAM_CHANGE;
 		label.offset = fadeControl.defaultOffset();
 		
 		return labelTransform;
@@ -366,7 +366,7 @@ public class Spawner : MonoBehaviour {
 		
 		var fadeControl = labelTransform.gameObject.AddComponent < RiseFromPlayerAndFadeControl >();
 		// Bet score labels stay for 2 seconds, longer than team labels.
-		fadeControl.timeLimit = 2.0f;
+		fadeControl.timeLimit = Constants.RISE_FROM_PLAYER_TIME_LIMIT_PLAYER_SCORE;
 		label.offset = fadeControl.defaultOffset();
 		
 		return labelTransform;
