@@ -284,7 +284,7 @@ public class GameState : MonoBehaviour
 
     void RemoveStartGate()
     {
-        Destroy(GameObject.FindWithTag("StartGate"));
+        Destroy(GameObject.FindWithTag(Constants.TAG_START_GATE));
     }
 
     void LoadMainGameObjects()
@@ -292,7 +292,7 @@ public class GameState : MonoBehaviour
 
     void UnloadLevelBasics()
     {
-        Destroy(GameObject.FindWithTag("Level"));
+        Destroy(GameObject.FindWithTag(Constants.TAG_LEVEL));
     }
 
     void UnloadMainGameObjects()

@@ -110,15 +110,15 @@ public class MainCameraControl : MonoBehaviour
         if (shaking)
         {
             float timeDifference = Time.time - shakeStartTime;
-            float timeThreshold = 0.1F;
+            float timeThreshold = Constants.CAMERA_SHAKE_TIME;
 
             if (timeDifference <= timeThreshold)
             {
                 // The normalized unit-circle sample gives a random direction of fixed length 0.1,
                 // applied for 0.1 seconds after Shake is called.
                 Vector2 shakeAmount = UnityEngine.Random.insideUnitCircle.normalized;
-                float shakeX = shakeAmount.x * 0.1F;
-                float shakeY = shakeAmount.y * 0.1F;
+                float shakeX = shakeAmount.x * Constants.CAMERA_SHAKE_FACTOR;
+                float shakeY = shakeAmount.y * Constants.CAMERA_SHAKE_FACTOR;
                 Vector3 combinedShake = new Vector3(shakeX, shakeY, 0);
                 myOldPosition = myOldPosition + combinedShake;
             }
@@ -211,7 +211,7 @@ public class MainCameraControl : MonoBehaviour
         boundedArea.topRight = new Vector3(float.NegativeInfinity, float.NegativeInfinity, transform.position.z);
         boundedArea.bottomLeft = new Vector3(float.PositiveInfinity, float.PositiveInfinity, transform.position.z);
 
-        GameObject[] playerObjs = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] playerObjs = GameObject.FindGameObjectsWithTag(Constants.TAG_PLAYER);
         if (playerObjs.Length == 0)
         {
             boundedArea.hasArea = false;

@@ -25,25 +25,25 @@ public class PlayerAnimator : MonoBehaviour {
 		SpriteAnimator animator = GetComponent<SpriteAnimator>();
 		
 		if (doingBurst) {
-			animator.SetAnimation("Burst");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_BURST);
 		} else if (doingTackle) {
-			animator.SetAnimation("Tackle");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_TACKLE);
 		} else if (doingSpike) {
-			animator.SetAnimation("Spike");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_SPIKE);
 		} else if (doingUppercut) {
-			animator.SetAnimation("Uppercut");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_UPPERCUT);
 		} else if (isHit) {
-			animator.SetAnimation("GetHit");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_GETHIT);
 		} else if (floating) {
-			animator.SetAnimation("Floating");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_FLOATING);
 		} else if (jumping) {
-			animator.SetAnimation("Jumping");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_JUMPING);
 		} else if (falling) {
-			animator.SetAnimation("Falling");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_FALLING);
 		} else if (movingX) {
-			animator.SetAnimation("Moving");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_MOVING);
 		} else {
-			animator.SetAnimation("Idle");
+			animator.SetAnimation(Constants.ANIMATION_PLAYER_IDLE);
 		}
 		
 		if (doingTeamSwitch) {

@@ -28,7 +28,7 @@ public class PlayerSpawnController : MonoBehaviour {
 	/// the lookup throws.
 	/// </summary>
 	HashSet<int> GetActivePlayerNums() {
-		var players = GameObject.FindGameObjectsWithTag("Player");
+		var players = GameObject.FindGameObjectsWithTag(Constants.TAG_PLAYER);
 		
 		var activePlayerNums = new HashSet<int>();
 		foreach (var playerObject in players) {
