@@ -111,10 +111,10 @@ public class AirBurstPlayerAction : PlayerAction
 		{
 			// Charge is spent once, on frame 1. The player stays anchored until frame 20 or an
 			// interrupt.
-			float xMult = player.UseCharge();
+			float charge = player.UseCharge();
 			player.Anchor();
 			animator.doingBurst = true;
-			Helpers.GetSpawner().spawnAirBurstAttack(player, xMult);
+			Helpers.GetSpawner().spawnAirBurstAttack(player, charge);
 		}
 		else if(currentFrame == 20)
 		{
@@ -319,10 +319,10 @@ public class BurstPlayerAction : PlayerAction
 			
 		if(currentFrame == 1)
 		{
-			float xMult = player.UseCharge();
+			float charge = player.UseCharge();
 			player.Anchor();
 			animator.doingBurst = true;
-			Helpers.GetSpawner().spawnBurstAttack(player, xMult);
+			Helpers.GetSpawner().spawnBurstAttack(player, charge);
 		}
 		else if(currentFrame == 10)
 		{

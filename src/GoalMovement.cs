@@ -17,9 +17,9 @@ public class GoalMovement : ObjectMovement
     }
 
     /// <summary>
-    /// Returns true when the goal is slow and grounded, so the name reads opposite to its result.
+    /// Returns true when the goal is slow and grounded.
     /// </summary>
-    public bool IsMoving() {
+    public bool IsAtRest() {
         return rigidbody.velocity.magnitude < 0.5F && !IsInTheAir();
     }
 

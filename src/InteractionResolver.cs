@@ -119,9 +119,9 @@ public class InteractionResolver : MonoBehaviour {
         {
             // Parry happens only when the lost attack sits within 0.1 of its owner, which counts
             // as the melee case.
-            Vector3 a1pos = collision.action1.owner.transform.position;
-            Vector3 a2pos = collision.action1.transform.position;
-            float dist = Vector3.Distance(a1pos, a2pos);
+            Vector3 ownerPosition = collision.action1.owner.transform.position;
+            Vector3 actionPosition = collision.action1.transform.position;
+            float dist = Vector3.Distance(ownerPosition, actionPosition);
             bool close = dist < 0.1f;
             if (close)
             {

@@ -392,9 +392,9 @@ public class Player : MonoBehaviour {
 		if (InterruptAction()) {
 			Helpers.GetCameraControl().Shake();
 			
-			GetHitPlayerAction player = gameObject.AddComponent<GetHitPlayerAction>();
-			player.knockback = knockback;
-			StartAction(player);
+			GetHitPlayerAction action = gameObject.AddComponent<GetHitPlayerAction>();
+			action.knockback = knockback;
+			StartAction(action);
 			
 			getHitAudio.Play();
 
@@ -414,9 +414,9 @@ public class Player : MonoBehaviour {
 	public void GetBlown(Vector3 wind) {
 		// we insta-interrupted so we always get the BLOWN
 		if (InterruptAction()) {
-			GetBlownPlayerAction player = gameObject.AddComponent<GetBlownPlayerAction>();
-			player.wind = wind;
-			StartAction(player);
+			GetBlownPlayerAction action = gameObject.AddComponent<GetBlownPlayerAction>();
+			action.wind = wind;
+			StartAction(action);
 		}
 	}
 	
